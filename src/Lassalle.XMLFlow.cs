@@ -128,12 +128,11 @@ namespace Lassalle.XMLFlow
 				else if (item is Link)
 				{	Link link = (Link) item;
 					// IndexOf returns -1 when an end node is outside the collection, for example
-					// an unselected node in a selected-only save. Such a link is left out so the
-					// file never refers to a missing node.
+					// an unselected node in a selected-only save. Such a link is still written, so
+					// that every later item keeps its position; the loader drops it for that -1.
 					int idOrg = coll.IndexOf(link.Org);
 					int idDst = coll.IndexOf(link.Dst);
-					if (idOrg >= 0 && idDst >= 0)
-						LinkToXML(tw, af.DefLinkProp, link, idOrg, idDst);
+					LinkToXML(tw, af.DefLinkProp, link, idOrg, idDst);
 				} // if
 					
 			// document end
@@ -229,6 +228,8 @@ namespace Lassalle.XMLFlow
 				tw.WriteElementString("Trimming", dnp.Trimming.ToString());
 			if (dnp.GradientMode != LinearGradientMode.ForwardDiagonal)
 				tw.WriteElementString("GradientMode", dnp.GradientMode.ToString());
+			if (dnp.ImagePosition != ImagePosition.Center)
+				tw.WriteElementString("ImagePosition", dnp.ImagePosition.ToString());
 
 			if(dnp.Hidden)
 				tw.WriteElementString("Hidden", "True");
@@ -478,9 +479,7 @@ namespace Lassalle.XMLFlow
             if (!node.Font.Equals(dnp.Font))
 			    FontToXML(tw, node.Font);
 
-			// A negative image index is never written, so a node without an image that differs
-			// from a default with an image loads with the default's image.
-			if (node.ImageIndex >= 0 && node.ImageIndex != dnp.ImageIndex)
+			if (node.ImageIndex != dnp.ImageIndex)
                 tw.WriteElementString("ImageIndex", node.ImageIndex.ToString());
 			if (node.ImageLocation.X != dnp.ImageLocation.X || node.ImageLocation.Y != dnp.ImageLocation.Y)
 			{	tw.WriteStartElement("ImageLocation");
@@ -1219,11 +1218,8 @@ namespace Lassalle.XMLFlow
                                 else if (load == LoadState.DefNode) dnp.ImageIndex = XmlConvert.ToInt32(tr.ReadElementString());
 							    break;
 						    case  50: // ImageLocation
-							    // The location is read as whole numbers, while the writer uses
-							    // XmlConvert on float coordinates; fractional values cannot be
-							    // read back here.
-							    poiVal = new PointF(XmlConvert.ToInt32(tr.GetAttribute(0)), 
-								    XmlConvert.ToInt32(tr.GetAttribute(1)));
+							    poiVal = new PointF(XmlConvert.ToSingle(tr.GetAttribute(0)), 
+								    XmlConvert.ToSingle(tr.GetAttribute(1)));
 							    if (load == LoadState.DefNode) dnp.ImageLocation = poiVal;
 							    else if (load == LoadState.Node) node.ImageLocation = poiVal;
 							    break;
@@ -1469,8 +1465,9 @@ namespace Lassalle.XMLFlow
 				nBytes = tr.ReadBase64(bytes, 0, 1000);
 			} // while
 						
-			// The stream is not rewound before decoding and is not closed, since the returned
+			// The stream is rewound before decoding and is not closed, since the returned
 			// image may still read from it.
+			mem.Position = 0;
 			return Image.FromStream(mem);
 		} // XMLToImage
 
