@@ -616,7 +616,7 @@ namespace Lassalle.XMLFlow
 			{	tw.WriteStartElement("Point");
 				// The first point is written only when AdjustOrg is set. Without that flag the
 				// link's end points come from the nodes and are not stored.
-				PointF ptf = (PointF)link.Points[0];
+				PointF ptf = link.Points[0];
 				tw.WriteAttributeString("X", XmlConvert.ToString(ptf.X));
 				tw.WriteAttributeString("Y", XmlConvert.ToString(ptf.Y));
 				tw.WriteEndElement();
@@ -626,14 +626,14 @@ namespace Lassalle.XMLFlow
 			// Adjust links.
 			for (int n = 1; n < (link.Points.Count - 1); n++)
 			{	tw.WriteStartElement("Point");
-				PointF ptf = (PointF)link.Points[n];
+				PointF ptf = link.Points[n];
 				tw.WriteAttributeString("X", XmlConvert.ToString(ptf.X));
 				tw.WriteAttributeString("Y", XmlConvert.ToString(ptf.Y));
 				tw.WriteEndElement();
 			} // for
 			if (link.AdjustDst)
 			{	tw.WriteStartElement("Point");
-				PointF ptf = (PointF)link.Points[link.Points.Count-1]; // last
+				PointF ptf = link.Points[link.Points.Count-1]; // last
 				tw.WriteAttributeString("X", XmlConvert.ToString(ptf.X));
 				tw.WriteAttributeString("Y", XmlConvert.ToString(ptf.Y));
 				tw.WriteEndElement();
