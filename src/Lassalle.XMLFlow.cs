@@ -819,9 +819,7 @@ namespace Lassalle.XMLFlow
 							    } // switch
 							    break;
 						    case  8: // DrawColor
-							    strVal = tr.ReadElementString();
-							    int argb = XmlConvert.ToInt32(strVal);
-							    colorVal = Color.FromArgb(argb);
+							    colorVal = Color.FromArgb(XmlConvert.ToInt32(tr.ReadElementString()));
 							    switch( load )
 							    {	case LoadState.DefNode: 
 									    dnp.DrawColor = colorVal; 
@@ -838,9 +836,7 @@ namespace Lassalle.XMLFlow
 							    } // switch
 							    break;
 						    case  9: // TextColor
-							    strVal = tr.ReadElementString();
-							    argb = XmlConvert.ToInt32(strVal);
-							    colorVal = Color.FromArgb(argb);
+							    colorVal = Color.FromArgb(XmlConvert.ToInt32(tr.ReadElementString()));
 							    switch( load )
 							    {	case LoadState.DefNode: 
 									    dnp.TextColor = colorVal; 
@@ -857,16 +853,12 @@ namespace Lassalle.XMLFlow
 							    } // switch
 							    break;
 						    case  10: // FillColor
-							    strVal = tr.ReadElementString();
-							    argb = XmlConvert.ToInt32(strVal);
-							    colorVal = Color.FromArgb(argb);
+							    colorVal = Color.FromArgb(XmlConvert.ToInt32(tr.ReadElementString()));
 							    if (load == LoadState.DefNode) dnp.FillColor = colorVal;
 							    else if (load == LoadState.Node) node.FillColor = colorVal;
 							    break;
 						    case  11: // GradientColor
-							    strVal = tr.ReadElementString();
-							    argb = XmlConvert.ToInt32(strVal);
-							    colorVal = Color.FromArgb(argb);
+							    colorVal = Color.FromArgb(XmlConvert.ToInt32(tr.ReadElementString()));
 							    if (load == LoadState.DefNode) dnp.GradientColor = colorVal;
 							    else if (load == LoadState.Node) node.GradientColor = colorVal;
 							    break;
@@ -1359,15 +1351,13 @@ namespace Lassalle.XMLFlow
 					node.ZOrder = i;
 				}
 				else if (o is MyLink)
-				{	Link olink = (Link)o;
-					olink.ZOrder = i;
+				{	((Link)o).ZOrder = i;
 				} // if
 			} // for
 			
 			if( selected) 
 			{	for (int i=0; i<nodelinks.Count; i++ )
-				{	Item item = (Item)nodelinks[i];	
-					item.Selected = true;
+				{	((Item)nodelinks[i]).Selected = true;
 				} // for
 			} // if
 			
