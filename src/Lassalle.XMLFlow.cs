@@ -734,7 +734,7 @@ namespace Lassalle.XMLFlow
 			LineCap lcapVal;
 			ArrowStyle arsVal;
 			ArrowSize arzVal;
-			ArrowAngle andVal;
+			ArrowAngle angVal;
             LineStyle lnsVal;
 			Jump jumpVal;
 			PointF poiVal;
@@ -994,54 +994,54 @@ namespace Lassalle.XMLFlow
 						    case  26: // ArrowDst
 							    arsVal = (ArrowStyle)Enum.Parse(typeof(ArrowStyle),tr.GetAttribute(0),false);
 							    arzVal = (ArrowSize)Enum.Parse(typeof(ArrowSize),tr.GetAttribute(1),false);
-							    andVal = (ArrowAngle)Enum.Parse(typeof(ArrowAngle),tr.GetAttribute(2),false);
+							    angVal = (ArrowAngle)Enum.Parse(typeof(ArrowAngle),tr.GetAttribute(2),false);
 							    boolVal = tr.GetAttribute(3) == "True";
 							    if (load == LoadState.DefLink)
 							    {	dlp.ArrowDst.Style  = arsVal;
 								    dlp.ArrowDst.Size   = arzVal;
-								    dlp.ArrowDst.Angle  = andVal;
+								    dlp.ArrowDst.Angle  = angVal;
 								    dlp.ArrowDst.Filled = boolVal;
 							    }
 							    else if (load == LoadState.Link)
 							    {	link.ArrowDst.Style  = arsVal;
 								    link.ArrowDst.Size   = arzVal;
-								    link.ArrowDst.Angle  = andVal;
+								    link.ArrowDst.Angle  = angVal;
 								    link.ArrowDst.Filled = boolVal;
 							    } // if
 							    break;
 						    case  27: // ArrowOrg
 							    arsVal = (ArrowStyle)Enum.Parse(typeof(ArrowStyle),tr.GetAttribute(0),false);
 							    arzVal = (ArrowSize)Enum.Parse(typeof(ArrowSize),tr.GetAttribute(1),false);
-							    andVal = (ArrowAngle)Enum.Parse(typeof(ArrowAngle),tr.GetAttribute(2),false);
+							    angVal = (ArrowAngle)Enum.Parse(typeof(ArrowAngle),tr.GetAttribute(2),false);
 							    boolVal = tr.GetAttribute(3) == "True";
 							    if (load == LoadState.DefLink)
 							    {	dlp.ArrowOrg.Style  = arsVal;
 								    dlp.ArrowOrg.Size   = arzVal;
-								    dlp.ArrowOrg.Angle  = andVal;
+								    dlp.ArrowOrg.Angle  = angVal;
 								    dlp.ArrowOrg.Filled = boolVal;
 							    }
 							    else if (load == LoadState.Link)
 							    {	link.ArrowOrg.Style  = arsVal;
 								    link.ArrowOrg.Size   = arzVal;
-								    link.ArrowOrg.Angle  = andVal;
+								    link.ArrowOrg.Angle  = angVal;
 								    link.ArrowOrg.Filled = boolVal;
 							} // if
 							break;
 						    case  28: // ArrowMid
 							    arsVal = (ArrowStyle)Enum.Parse(typeof(ArrowStyle),tr.GetAttribute(0),false);
 							    arzVal = (ArrowSize)Enum.Parse(typeof(ArrowSize),tr.GetAttribute(1),false);
-							    andVal = (ArrowAngle)Enum.Parse(typeof(ArrowAngle),tr.GetAttribute(2),false);
+							    angVal = (ArrowAngle)Enum.Parse(typeof(ArrowAngle),tr.GetAttribute(2),false);
 							    boolVal = tr.GetAttribute(3) == "True";
 							    if (load == LoadState.DefLink)
 							    {	dlp.ArrowMid.Style  = arsVal;
 								    dlp.ArrowMid.Size   = arzVal;
-								    dlp.ArrowMid.Angle  = andVal;
+								    dlp.ArrowMid.Angle  = angVal;
 								    dlp.ArrowMid.Filled = boolVal;
 							    }
 							    else if (load == LoadState.Link)
 							    {	link.ArrowMid.Style  = arsVal;
 								    link.ArrowMid.Size   = arzVal;
-								    link.ArrowMid.Angle  = andVal;
+								    link.ArrowMid.Angle  = angVal;
 								    link.ArrowMid.Filled = boolVal;
 							    } // if
 							    break;
